@@ -85,6 +85,7 @@ public class BossBoy : MonoBehaviour {
 			if(stageID == 4){
 				// Stage 4 clears only when no object tagged Boss remains after this one is
 				// destroyed.
+				gameObject.tag = "Untagged";
 				Destroy(gameObject);
 				GameObject[] bosses = GameObject.FindGameObjectsWithTag("Boss");
 				if(bosses.Length <= 0){

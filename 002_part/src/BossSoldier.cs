@@ -72,6 +72,7 @@ public class BossSoldier : MonoBehaviour {
 		if(HP <= 0){
 			//最終ボス
 			if(stageID == 4){
+				gameObject.tag = "Untagged";
 				Destroy(gameObject);
 				GameObject[] bosses = GameObject.FindGameObjectsWithTag("Boss");
 				if(bosses.Length <= 0){

@@ -248,8 +248,8 @@ public class MainController : MonoBehaviour {
 		for(int i = 0; i < weponData.Length; i++){
 			// Ammo arrays hold 6 slots, so weapon data with more than 6 entries would index past
 			// them; each weapon starts this floor with a full magazine.
-			ammoCounts[i] = (int)weponData[i][2];
-			maxAmmoCounts[i] = (int)weponData[i][2];
+			ammoCounts[i] = System.Convert.ToInt32(weponData[i][2]);
+			maxAmmoCounts[i] = System.Convert.ToInt32(weponData[i][2]);
 			
 			//武器所持フラグチェック
 			int itemFlg = PlayerPrefs.GetInt("Item_"+i);
@@ -737,7 +737,7 @@ public class MainController : MonoBehaviour {
 		WeaponData WeaponData = GameObject.Find("DataObject").GetComponent(typeof(WeaponData)) as WeaponData;
 		Array data = WeaponData.getWeaponData(nowWeaponID);
 		
-		PlayerPower = (int)data[0];
+		PlayerPower = System.Convert.ToInt32(data[0]);
 		weaponInterval = (float)data[1];
 		
 		// Clearing attackInterval lets the new weapon fire right away.
@@ -910,6 +910,7 @@ public class MainController : MonoBehaviour {
 	public virtual IEnumerator GameOver(){
 		
 		isGameStart = false;
+		Time.timeScale = 1;
 
 		DeadCamera.SetActiveRecursively(true);
 		GameObject.Find("PlayerObject").SetActiveRecursively(false);

@@ -18,7 +18,7 @@ public class MyFunctions : MonoBehaviour {
 		if(10 <= id && id <= 12){
 			WeaponData weaponData = (WeaponData)GameObject.Find("DataObject").GetComponent(typeof(WeaponData));
 			var gunData = weaponData.getWeaponData(id-9);
-			int multi = (int)gunData[2];
+			int multi = System.Convert.ToInt32(gunData[2]);
 			MAX *= multi;
 
 			Debug.Log("Max:"+MAX);

@@ -43,9 +43,8 @@ public class StageData : MonoBehaviour
 			else{
 				
 				int z = floor-1;
-				// Only past Length+1 does this clamp to 9; z equal to Length still indexes past
-				// the end.
-				if( Stage4Lv.Length < z )
+				// Past the last level this clamps to index 9.
+				if( Stage4Lv.Length <= z )
 					z = 9;
 				stageLv = Stage4Lv[ z ];
 			}
