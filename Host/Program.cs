@@ -32,7 +32,7 @@ public static class Commands
 		if (w.Length > 1 && target == null && !need.Contains(w[0]) && w[0] != "touch") { Print("no active object named " + w[1]); return; }
 		switch (w[0])
 		{
-			case "load": Application.LoadLevel(w[1]); Engine.Step(); break;
+			case "load": Application.LoadLevel(w[1]); Engine.Step(); Engine.Step(); break;
 			case "wait": Wait(F(w[1])); break;
 			case "click": target.SendMessage("OnClick"); break;
 			case "press": target.SendMessage("OnPress", true); break;
