@@ -103,7 +103,9 @@ public class JobTests : GameTest
 	{
 		Run("pref Tutorial 1", "pref Stage 1", "load Main", "wait 1");
 		Assert.Equal("Floor1", Text("ReloadLabel"));
+		Assert.InRange(Any("MainCamera").transform.localPosition.y, 1.6f, 3.9f);
 		Run("wait 2");
+		Assert.Equal(Any("MainCameraPosition").transform.position, Any("MainCamera").transform.position);
 		int[,] maze = MazeGenerator.Instance.getMazeData();
 		Assert.Equal(16, maze.GetLength(0));
 		Assert.NotNull(GameObject.Find("Goal(Clone)"));
