@@ -69,8 +69,7 @@ public static class Scenes
 		foreach (GameObject g in bosses) Resources.Registry["Enemy/" + g.name] = g;
 
 		foreach (string w in new[] { "M9", "shotgun", "Ak-47", "Grenade Launcher", "katana", "Guitar" }) Resources.Registry["Weapon/" + w] = Obj(w);
-		Resources.Registry["Weapon/Grenade"] = Obj("Grenade");
-		((GameObject)Resources.Registry["Weapon/Grenade"]).AddComponent<Grenade>();
+		Resources.Registry["Weapon/Grenade"] = Obj("Grenade").AddComponent<Grenade>().gameObject;
 		foreach (string sky in new[] { "DSR", "DSB", "DSG", "DSBWP" }) Resources.Registry["Skybox/" + sky] = new Material { name = sky };
 		Engine.prefabMode = false;
 	}

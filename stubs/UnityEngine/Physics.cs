@@ -54,17 +54,18 @@ namespace UnityEngine
 
 		public void Move(Vector3 motion)
 		{
-			List<Collider> before = Physics.Others(this).Where(Overlaps).ToList();
+			List<Collider> others = Physics.Others(this).ToList();
+			List<Collider> before = others.Where(Overlaps).ToList();
 			Vector3 from = transform.position;
 			transform.position = from + motion;
-			Collider wall = Physics.Others(this).FirstOrDefault(c => !c.isTrigger && !before.Contains(c) && !Physics.Ignores(this, c) && Overlaps(c));
+			Collider wall = others.FirstOrDefault(c => !c.isTrigger && !before.Contains(c) && !Physics.Ignores(this, c) && Overlaps(c));
 			if (wall != null)
 			{
 				transform.position = from;
 				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = wall }, false);
 				return;
 			}
-			foreach (Collider t in Physics.Others(this).Where(c => c.isTrigger && !before.Contains(c) && Overlaps(c)).ToList())
+			foreach (Collider t in others.Where(c => c.isTrigger && !before.Contains(c) && Overlaps(c)).ToList())
 				t.gameObject.SendMessage("OnTriggerEnter", this, false);
 		}
 	}
@@ -100,7 +101,7 @@ namespace UnityEngine
 			Vector3 d = direction.normalized;
 			float best = maxDistance;
 			bool found = false;
-			foreach (Collider c in Engine.colliders.Where(c => c.Usable && (layerMask & (1 << c.gameObject.layer)) != 0 && !c.Contains(origin)).ToList())
+			foreach (Collider c in Engine.colliders.Where(c => c.Usable && (layerMask & (1 << c.gameObject.layer)) != 0 && !c.Contains(origin)))
 			{
 				Vector3 min, max; c.Bounds(out min, out max);
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
