@@ -179,6 +179,9 @@ public static class Scenes
 		gc.AddComponent<AudioSource>();
 		select.BossImages = Enumerable.Range(1, 4).Select(i => Obj("BossImage" + i, null, 0, 0, 0, "Untagged", false)).ToArray();
 		select.StartButton = Obj("StartButton", null, 0, 0, 0, "Untagged", false);
+		UIButtonMessage start = select.StartButton.AddComponent<UIButtonMessage>();
+		start.target = gc;
+		start.functionName = "Dungeon";
 		share.PopUpWindow = Obj("SharePopUp", null, 0, 0, 0, "Untagged", false);
 		share.PopUpText = Label("SharePopUpText", "", share.PopUpWindow).gameObject;
 		share.ShareButton = new[] { Obj("Facebook"), Obj("Twitter"), Obj("Line") };
@@ -274,7 +277,7 @@ public static class Scenes
 		main.AllAmmoLabel = Label("AllAmmoLabel");
 		main.HealLabel = Label("HealLabel");
 		main.ResurrectionCount = Label("ResurrectionCount");
-		main.WeaponButtons = Enumerable.Range(0, 6).Select(i => Obj("WeaponButton" + i, null, 0, 0, 0, "Untagged", false)).ToArray();
+		main.WeaponButtons = Enumerable.Range(0, 6).Select(i => Obj("WeaponButton" + i, null, 0, 0, 0, "Untagged", i == 0)).ToArray();
 		main.EnemyGenerateTIme = 10;
 		main.DeadCamera = Cam("DeadCamera", null, 0, 10, 0, "Untagged", false);
 		foreach (string n in new[] { "DamageFlash", "WeaponWindow", "ResultWindow", "HomeButton", "HealParticle", "ResurrectionParticle", "FailureWindow" })

@@ -74,8 +74,8 @@ public class ClearController : MonoBehaviour {
 		
 		// プレイ時間表示
 		int t = PlayerPrefs.GetInt("PlayTime");
-		// h sums tens and units of hours, e.g. t=7384 gives 0+2=2, m "03", s "04", "2h03m04s".
-		int h = ((t/36000) + ((t/3600) % 10));
+		// h is the whole hours, e.g. t=7384 gives 2, m "03", s "04", "2h03m04s".
+		int h = t/3600;
 		string m = string.Empty + ((t % 3600) / 600) + (((t % 3600) / 60) % 10);
 		string s = string.Empty + ((t % 60) / 10) + ((t % 60) % 10);
 		string T = h+"h"+m+"m"+s+"s";
@@ -156,7 +156,7 @@ public class ClearController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Adds reward/speed per step onto the label's current number, ticking every fifth step.
+	/// Adds the reward onto the label's current number over speed steps, ticking every fifth step.
 	/// </summary>
 	public IEnumerator CountUp(UILabel label, int reward, float second, int speed) {
 		
@@ -164,9 +164,8 @@ public class ClearController : MonoBehaviour {
 		int labelCount = int.Parse( label.text );
 		for(int i=0; i<speed; i++){
 			yield return new WaitForSeconds(second / speed);
-			// Integer division drops the remainder, e.g. reward 120 over 50 steps adds 2 each, 100
-			// in total.
-			labelCount += reward / speed;
+			// Each step adds its share of the reward, so the steps sum to the whole reward.
+			labelCount += reward*(i+1)/speed - reward*i/speed;
 			label.text = labelCount.ToString();
 			if( i%5 == 0 )
 				audio.PlayOneShot(SE[0]);

@@ -504,9 +504,8 @@ public class MainController : MonoBehaviour {
 		floorCount++;
 		PlayerPrefs.SetInt("Floor",floorCount);
 		PlayerPrefs.SetInt("EnemyKill",PlayerPrefs.GetInt("EnemyKill")+EnemyKill);
-		// Time.time is seconds since the game started, added to the stored total as a whole
-		// number.
-		PlayerPrefs.SetInt("PlayTime",(int)(PlayerPrefs.GetInt("PlayTime")+Time.time));
+		// The seconds spent on this floor, added to the stored total as a whole number.
+		PlayerPrefs.SetInt("PlayTime",(int)(PlayerPrefs.GetInt("PlayTime")+Time.timeSinceLevelLoad));
 		
 		StageData StageData = GameObject.Find("DataObject").GetComponent(typeof(StageData)) as StageData;
 		
@@ -533,9 +532,8 @@ public class MainController : MonoBehaviour {
 	}
 	
 	public virtual void PlayerDamage(int damage){
-		// Invincibility only works when cheats are on; the 3-second invincibility set in
-		// Resurrection has no effect unless isCheat is also set.
-		if(isMuteki && isCheat)return;
+		// Either the 3-second invincibility set in Resurrection or the cheat blocks damage.
+		if(isMuteki || isCheat)return;
 		StartCoroutine(Flash());
 		
 		PlayerHP -= damage;

@@ -33,7 +33,7 @@ namespace UnityEngine
 		public static readonly List<string> GuiCalls = new List<string>();
 		public static Action<string> Printer = Console.WriteLine;
 		public static bool prefabMode;
-		internal static double time;
+		internal static double time, levelTime;
 		internal static int frameCount;
 		internal static string scene = "", pendingLoad;
 		internal static List<GameObject> objects = new List<GameObject>();
@@ -96,6 +96,7 @@ namespace UnityEngine
 		{
 			Clear();
 			scene = name;
+			levelTime = time;
 			Print("scene: " + name);
 			loading = true;
 			try { Scenes[name](); }

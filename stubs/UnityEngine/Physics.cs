@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's physics: box colliders and character controllers as axis-aligned boxes,
-// Raycast / Linecast / OverlapSphere with layer masks, CharacterController.Move blocked by solid colliders
+// Raycast / Linecast / OverlapSphere with layer masks, CharacterController.Move sliding along solid colliders
 // (OnControllerColliderHit) and entering triggers (OnTriggerEnter).
 using System.Collections.Generic;
 using System.Linq;
@@ -57,14 +57,16 @@ namespace UnityEngine
 			List<Collider> others = Physics.Others(this).ToList();
 			List<Collider> before = others.Where(Overlaps).ToList();
 			Vector3 from = transform.position;
-			transform.position = from + motion;
-			Collider wall = others.FirstOrDefault(c => !c.isTrigger && !before.Contains(c) && !Physics.Ignores(this, c) && Overlaps(c));
-			if (wall != null)
+			Collider wall = null;
+			// A blocked move slides along the wall: its x part, else its z part, else it stays.
+			foreach (Vector3 step in new[] { motion, new Vector3(motion.x, motion.y, 0), new Vector3(0, motion.y, motion.z), Vector3.zero })
 			{
-				transform.position = from;
-				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = wall }, false);
-				return;
+				transform.position = from + step;
+				Collider blocker = others.FirstOrDefault(c => !c.isTrigger && !before.Contains(c) && !Physics.Ignores(this, c) && Overlaps(c));
+				if (blocker == null) break;
+				if (wall == null) wall = blocker;
 			}
+			if (wall != null) gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = wall }, false);
 			foreach (Collider t in others.Where(c => c.isTrigger && !before.Contains(c) && Overlaps(c)).ToList())
 				t.gameObject.SendMessage("OnTriggerEnter", this, false);
 		}

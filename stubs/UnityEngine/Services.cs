@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get { return (float)Engine.time; } }
 		public static float fixedTime { get { return (float)Engine.time; } }
+		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelTime); } }
 		public static int frameCount { get { return Engine.frameCount; } }
 	}
 

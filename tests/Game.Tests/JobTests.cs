@@ -32,7 +32,9 @@ public class JobTests : GameTest
 		Run("click Dungeon3");
 		Assert.Equal(new object[] { "???", "???", false, false }, new object[] { Text("BossName"), Text("StageName"), Active("StartButton"), Active("BossImage2") });
 		Assert.Equal(4, Pref("Stage"));
-		Run("click Dungeon0", "send GameController Dungeon", "wait 0");
+		Run("click StartButton", "wait 0");
+		Assert.Equal("Select", Application.loadedLevelName);
+		Run("click Dungeon0", "click StartButton", "wait 0");
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal(1, Pref("Stage"));
 	}
@@ -111,7 +113,7 @@ public class JobTests : GameTest
 		Assert.NotNull(GameObject.Find("Goal(Clone)"));
 		Assert.Equal(4, GameObject.FindGameObjectsWithTag("Enemy").Count(g => g.GetComponent<Enemy>() != null));
 		Assert.Equal(maze.Cast<int>().Count(c => c == 0) + 1, Engine.FindAll<UISprite>().Count());
-		Assert.Equal(new[] { "12", "∞", "0" }, new[] { Text("AmmoLabel"), Text("AllAmmoLabel"), Text("HealLabel") });
+		Assert.Equal(new object[] { "12", "∞", "0", true }, new object[] { Text("AmmoLabel"), Text("AllAmmoLabel"), Text("HealLabel"), Active("WeaponButton0") });
 		int x = maze[2, 1] == 0 ? 2 : 1, z = maze[2, 1] == 0 ? 1 : 2;
 		Run("move Player " + x * 4 + " 0 " + z * 4, "wait 0");
 		Assert.Equal(new Vector3(x * 4, 30, z * 4), Any("MapCamera").transform.position);
@@ -161,9 +163,15 @@ public class JobTests : GameTest
 		Assert.NotEqual(from, to);
 		Assert.Equal(0, MazeGenerator.Instance.getMazeData()[(int)Mathf.Floor((to.x + 2) / 4), (int)Mathf.Floor((to.z + 2) / 4)]);
 
-		Enemy chaser = Spawn("Enemy/Zombie", Ahead(3)).GetComponent<Enemy>();
-		Run("wait 1.5");
-		Assert.True(LifeWidth < 200);
+		// A zombie that sees the player round a wall's corner slides along the wall and bites.
+		int[,] m = MazeGenerator.Instance.getMazeData();
+		var (x, z, sx, sz) = (from i in Enumerable.Range(1, 6) from j in Enumerable.Range(1, 6) from a in new[] { -1, 1 } from b in new[] { -1, 1 }
+			where m[2 * i, 2 * j + b] == 0 && m[2 * i + a, 2 * j] == 0 select (8f * i, 8f * j, a, b)).First();
+		Run("move Player " + (x - 3 * sx) + " 0 " + (z + 5.5f * sz));
+		Enemy chaser = Spawn("Enemy/Zombie", x + 4.5f * sx, z + 0.5f * sz).GetComponent<Enemy>();
+		chaser.transform.LookAt(Any("Player").transform.position);
+		Run("wait 7", "look Player " + chaser.transform.position.x + " 0 " + chaser.transform.position.z);
+		Assert.True(LifeWidth < 200 && Vector3.Distance(chaser.transform.position, Any("Player").transform.position) < 2.3f);
 		Run("send GameController WeaponChange 5");
 		float before = Vector3.Distance(chaser.transform.position, Any("Player").transform.position);
 		Run("send GameController Attack", "wait 0.3");
@@ -171,7 +179,7 @@ public class JobTests : GameTest
 		Assert.Equal("Hit", chaser.GetComponent<Animator>().state);
 
 		foreach (Enemy e in Engine.FindAll<Enemy>()) e.Damage(100);
-		Run("wait 7");
+		Run("wait 11");
 		Assert.Equal(4, GameObject.FindGameObjectsWithTag("Enemy").Count(g => g.GetComponent<Enemy>() != null));
 	}
 
@@ -191,8 +199,10 @@ public class JobTests : GameTest
 		Main.PlayerDamage(150);
 		Run("wait 0");
 		Assert.Equal(new object[] { 0f, true, 0f }, new object[] { LifeWidth, Active("ResurrectionWindow"), Time.timeScale });
-		Run("press ResurrectionButton", "wait 0");
+		Run("press ResurrectionButton", "wait 1");
+		Main.PlayerDamage(20);
 		Assert.Equal(new object[] { 200f, false, 1f, 0 }, new object[] { LifeWidth, Active("ResurrectionWindow"), Time.timeScale, Pref("Item_14") });
+		Run("wait 2.1");
 
 		Main.PlayerDamage(150);
 		Run("wait 1.1");
@@ -217,7 +227,7 @@ public class JobTests : GameTest
 		Assert.Equal(140f, LifeWidth);
 		goal = GameObject.Find("Goal(Clone)").transform.position;
 		Run("move Player " + goal.x + " 0 " + goal.z, "wait 0");
-		Assert.Equal("Arrival", Application.loadedLevelName);
+		Assert.Equal(new object[] { "Arrival", 6 }, new object[] { Application.loadedLevelName, Pref("PlayTime") });
 	}
 
 	[Fact]
@@ -266,7 +276,7 @@ public class JobTests : GameTest
 	{
 		Run("pref Stage 1", "pref EnemyKill 3", "pref PlayTime 100", "load Clear", "wait 14");
 		Assert.Equal("Time : 0h01m40s", Text("Time"));
-		Assert.Equal("500", Text("Reward"));
+		Assert.Equal("530", Text("Reward"));
 		Assert.True(Active("HomeButton"));
 		Assert.Equal(new object[] { 530, 1, 0 }, new object[] { Pref("Money"), Pref("ClearStage"), Pref("Stage") });
 		Run("send GameController goHome", "wait 0.1");

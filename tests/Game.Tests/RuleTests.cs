@@ -89,8 +89,8 @@ public class RuleTests : GameTest
 	[Fact]
 	public void StageClear_GivesNoKillOrTimeBonusForNoKillsOrASlowClear()
 	{
-		Run("pref Stage 1", "pref PlayTime 7384", "load Clear", "wait 12");
-		Assert.Equal("Time : 2h03m04s", Text("Time"));
+		Run("pref Stage 1", "pref PlayTime 40000", "load Clear", "wait 12");
+		Assert.Equal("Time : 11h06m40s", Text("Time"));
 		Assert.Equal(new[] { true, false, true, false, true }, new[] {
 			Any("ClearBounus").transform.FindChild("Success").gameObject.activeInHierarchy,
 			Any("KillBounus").transform.FindChild("Success").gameObject.activeInHierarchy,
