@@ -99,10 +99,10 @@ public class BossBoy : MonoBehaviour {
 		} else{
 			//重力
 			if (!character.isGrounded) {
-				// Gravity accumulates in vel only while airborne and is never reset on landing.
-				vel.y += Physics.gravity.y * Time.fixedDeltaTime;
-				character.Move(vel * Time.fixedDeltaTime);
-			}
+				// Gravity accumulates in vel while airborne and is cleared on landing.
+				vel.y += Physics.gravity.y * Time.deltaTime;
+				character.Move(vel * Time.deltaTime);
+			} else vel.y = 0;
 
 			if (!escaping){
 				Vector3 lookPos = player.transform.position;
@@ -136,9 +136,9 @@ public class BossBoy : MonoBehaviour {
 
 	public void OnControllerColliderHit (ControllerColliderHit hit) {
 		if(hit.collider.tag == "Wall"){
-			// LookAt takes a world point, so this faces the point opposite the current forward
-			// vector measured from the origin.
-			transform.LookAt(-transform.forward);
+			// LookAt takes a world point, so this faces the point just behind the boss: it turns
+			// around.
+			transform.LookAt(transform.position - transform.forward);
 		}
 	}
 	
@@ -149,10 +149,10 @@ public class BossBoy : MonoBehaviour {
 		escaping = true;
 		float randRot = 12;
 		Vector3 randDir = transform.forward;
-		// Scales forward by a random factor in [-12, 12] and uses the result as a world point to
-		// look at.
+		// Scales forward by a random factor in [-12, 12] and looks at that point ahead of or behind
+		// the boss.
 		randDir *= Random.Range(-randRot, randRot);
-		transform.LookAt(randDir);
+		transform.LookAt(transform.position + randDir);
 		anim.Play("Escape");
 		yield return new WaitForSeconds(2);
 		escaping = false;
@@ -192,7 +192,7 @@ public class BossBoy : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);
 			if(Vector3.Distance(player.transform.position, transform.position) < 1.5f){
 				audio.PlayOneShot(SE[0]);
-				MainController.PlayerDamage(rollDamage);
+				if(thisScene != "Arrival") MainController.PlayerDamage(rollDamage);
 			}
 		}
 
@@ -222,7 +222,7 @@ public class BossBoy : MonoBehaviour {
 
 	//到着演出時の攻撃
 	public void ArrivalAction(){
-        // Called during the arrival sequence, where MainController may be unset if a hit lands.
+        // Called during the arrival sequence, where MainController is unset, so a hit there deals no damage.
         StartCoroutine(Rolling());
     }
 }

@@ -90,9 +90,9 @@ public class BossPolice : MonoBehaviour {
 		} else{
 			//重力
 			if (!character.isGrounded) {
-				vel.y += Physics.gravity.y * Time.fixedDeltaTime;
-				character.Move(vel * Time.fixedDeltaTime);
-			}
+				vel.y += Physics.gravity.y * Time.deltaTime;
+				character.Move(vel * Time.deltaTime);
+			} else vel.y = 0;
 			
 			if (!escaping){
 				//向きの制御
@@ -125,7 +125,7 @@ public class BossPolice : MonoBehaviour {
 	
 	public void OnControllerColliderHit (ControllerColliderHit hit) {
 		if(hit.collider.tag == "Wall"){
-			transform.LookAt(-transform.forward);
+			transform.LookAt(transform.position - transform.forward);
 		}
 	}
 	
@@ -136,7 +136,7 @@ public class BossPolice : MonoBehaviour {
 		float randRot = 12;
 		Vector3 randDir = transform.forward;
 		randDir *= Random.Range(-randRot, randRot);
-		transform.LookAt(randDir);
+		transform.LookAt(transform.position + randDir);
 		anim.Play("Escape");
 		yield return new WaitForSeconds(2);
 		escaping = false;
@@ -183,7 +183,8 @@ public class BossPolice : MonoBehaviour {
 		if(Physics.Raycast(myPos, transform.forward, out hit, 50)){
 			if(hit.collider.tag == "Player"){
 				Debug.Log("GunShot HIT"+hit.collider.name);
-				MainController.PlayerDamage(gunshotDamage);
+				//デモシーンではダメージなし
+				if(thisScene != "Arrival") MainController.PlayerDamage(gunshotDamage);
 			}
 		}
 		

@@ -86,9 +86,9 @@ public class BossSoldier : MonoBehaviour {
 		} else{
 			//重力
 			if (!character.isGrounded) {
-				vel.y += Physics.gravity.y * Time.fixedDeltaTime;
-				character.Move(vel * Time.fixedDeltaTime);
-			}
+				vel.y += Physics.gravity.y * Time.deltaTime;
+				character.Move(vel * Time.deltaTime);
+			} else vel.y = 0;
 
 			if (!escaping){
 				// Facing freezes during a burst, so the player can leave the line of fire.
@@ -105,7 +105,7 @@ public class BossSoldier : MonoBehaviour {
 
 	public void OnControllerColliderHit (ControllerColliderHit hit) {
 		if(hit.collider.tag == "Wall"){
-			transform.LookAt(-transform.forward);
+			transform.LookAt(transform.position - transform.forward);
 		}
 	}
 
@@ -116,7 +116,7 @@ public class BossSoldier : MonoBehaviour {
 		float randRot = 12;
 		Vector3 randDir = transform.forward;
 		randDir *= Random.Range(-randRot, randRot);
-		transform.LookAt(randDir);
+		transform.LookAt(transform.position + randDir);
 		anim.Play("Escape");
 		yield return new WaitForSeconds(1.5f);
 		escaping = false;
@@ -144,7 +144,8 @@ public class BossSoldier : MonoBehaviour {
 			myPos.y = 0.5f;
 			if(Physics.Raycast(myPos, transform.forward, out hit, 50)){
 				if(hit.collider.tag == "Player"){
-					MainController.PlayerDamage(machineGunDamage);
+					//デモシーンではダメージなし
+					if(thisScene != "Arrival") MainController.PlayerDamage(machineGunDamage);
 				}
 			}
 		}

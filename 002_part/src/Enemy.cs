@@ -43,6 +43,7 @@ public class Enemy : MonoBehaviour
     private int mazeX;
     private int mazeZ;
     private float wallSize;
+    private int wallLayer;
     public Vector2 thisMazePos;
 
     //TrackingState
@@ -79,6 +80,7 @@ public class Enemy : MonoBehaviour
             mazeX = mazeData.GetLength(0);
             mazeZ = mazeData.GetLength(1);
             wallSize = mainMazeGenerator.wallSize;
+            wallLayer = mainMazeGenerator.wall.layer;
         }
 
         // In the tutorial mazeX and mazeZ stay 0, so this is an empty array and tracking has no
@@ -147,12 +149,13 @@ public class Enemy : MonoBehaviour
 
         if (!controller.isGrounded && transform.position.y > 0)
         {
-            vel.y += Physics.gravity.y * Time.fixedDeltaTime;
-            controller.Move(vel * Time.fixedDeltaTime);
+            vel.y += Physics.gravity.y * Time.deltaTime;
+            controller.Move(vel * Time.deltaTime);
         }
+        else vel.y = 0;
 
-        // Sight requires the player within range and within 90 degrees of facing, then a clear
-        // line at 1 unit above both feet.
+        // Sight requires the player within range and within 90 degrees of facing, then a line at
+        // 1 unit above both feet that no maze wall blocks.
         if (Vector3.Distance(transform.position, player.transform.position) < attackRange &&
             Vector3.Angle(player.transform.position - transform.position, transform.forward) <= angle)
         {
@@ -160,7 +163,7 @@ public class Enemy : MonoBehaviour
             if (!Physics.Linecast(
                 this.transform.position + new Vector3(0, 1, 0),
                 player.transform.position + new Vector3(0, 1, 0),
-                out hit, this.gameObject.layer))
+                out hit, 1 << wallLayer))
                 {
                 // Only on first sight: growl and stop any running tween so it does not fight the
                 // direct chase movement.

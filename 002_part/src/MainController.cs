@@ -481,6 +481,7 @@ public class MainController : MonoBehaviour {
 		isReloading = true;
 		ReloadLabel.SetActiveRecursively(true);
 		
+		int weaponID = nowWeaponID;
 		int ammoSupply = setAllAmmo();
 		// When no spare ammo is left this exits with isReloading still true and the label shown,
 		// so firing stays blocked until WeaponChange clears the flag.
@@ -489,10 +490,12 @@ public class MainController : MonoBehaviour {
 		audio.PlayOneShot(SE[4]);
 		yield return new WaitForSeconds(3);
 		
-		ReloadLabel.SetActiveRecursively(false);
-		ammoCounts[nowWeaponID] = ammoSupply;
+		// The refill goes to the weapon that it was taken for; after a weapon change the
+		// label and the flag belong to the new weapon.
+		if(weaponID == nowWeaponID)ReloadLabel.SetActiveRecursively(false);
+		ammoCounts[weaponID] = ammoSupply;
 		
-		isReloading = false;
+		if(weaponID == nowWeaponID)isReloading = false;
 	}
 	
 	//クリア時
@@ -706,8 +709,8 @@ public class MainController : MonoBehaviour {
 		nowWeaponID = id;
 		
 		setWeaponData();
-		// Switching weapons cancels any reload in progress without refilling the new weapon's
-		// magazine.
+		// Switching weapons ends the reload wait for the new weapon; a reload in progress still
+		// refills only the old weapon's magazine.
 		isReloading = false;
 		
 		ReloadLabel.SetActiveRecursively(false);

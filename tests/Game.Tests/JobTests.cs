@@ -163,6 +163,14 @@ public class JobTests : GameTest
 		Assert.NotEqual(from, to);
 		Assert.Equal(0, MazeGenerator.Instance.getMazeData()[(int)Mathf.Floor((to.x + 2) / 4), (int)Mathf.Floor((to.z + 2) / 4)]);
 
+		// A zombie on the default layer does not see the player through the wall at cell (2, 2).
+		Enemy blind = Spawn("Enemy/Zombie", 12, 12).GetComponent<Enemy>();
+		blind.gameObject.layer = 0;
+		blind.transform.LookAt(Any("Player").transform.position);
+		Run("wait 0");
+		Assert.False((bool)Field(blind, "playerSearch"));
+		UnityEngine.Object.Destroy(blind.gameObject);
+
 		// A zombie that sees the player round a wall's corner slides along the wall and bites.
 		int[,] m = MazeGenerator.Instance.getMazeData();
 		var (x, z, sx, sz) = (from i in Enumerable.Range(1, 6) from j in Enumerable.Range(1, 6) from a in new[] { -1, 1 } from b in new[] { -1, 1 }
@@ -244,6 +252,13 @@ public class JobTests : GameTest
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("ZombieBoy(Clone)"));
 		Assert.Null(MazeGenerator.Instance.getMazeData());
+
+		// Shots that hit the demo's player deal no damage, and the laser sight and the machine gun end off.
+		Run("pref Stage 4", "load Arrival");
+		GameObject.Find("Player").AddComponent<CharacterController>();
+		Run("wait 12");
+		Assert.True(Printed("GunShot HITPlayer"));
+		Assert.Equal(new object[] { false, false }, new object[] { GameObject.Find("gunSite").GetComponent<LineRenderer>().enabled, Get<GunParticles>("gun_shot_enemy").emitting });
 	}
 
 	[Fact]

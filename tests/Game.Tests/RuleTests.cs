@@ -84,6 +84,10 @@ public class RuleTests : GameTest
 		Assert.Equal(14, Pref("Item_10"));
 		Run("send GameController WeaponChange 0");
 		Assert.Equal(12, Main.setAllAmmo());
+
+		// A weapon change during the wait leaves the refill in the magazine it was taken for.
+		Run("pref Item_10 4", "send GameController WeaponChange 1", "wait 0.1", "send GameController WeaponChange 0", "wait 3.1");
+		Assert.Equal(new object[] { "12", 4, 0 }, new object[] { Text("AmmoLabel"), ((int[])Field(Main, "ammoCounts"))[1], Pref("Item_10") });
 	}
 
 	[Fact]
