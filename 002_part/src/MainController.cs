@@ -492,10 +492,11 @@ public class MainController : MonoBehaviour {
 		
 		// The refill goes to the weapon that it was taken for; after a weapon change the
 		// label and the flag belong to the new weapon.
-		if(weaponID == nowWeaponID)ReloadLabel.SetActiveRecursively(false);
 		ammoCounts[weaponID] = ammoSupply;
-		
-		if(weaponID == nowWeaponID)isReloading = false;
+		if(weaponID == nowWeaponID){
+			ReloadLabel.SetActiveRecursively(false);
+			isReloading = false;
+		}
 	}
 	
 	//クリア時

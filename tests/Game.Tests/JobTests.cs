@@ -258,7 +258,7 @@ public class JobTests : GameTest
 		GameObject.Find("Player").AddComponent<CharacterController>();
 		Run("wait 12");
 		Assert.True(Printed("GunShot HITPlayer"));
-		Assert.Equal(new object[] { false, false }, new object[] { GameObject.Find("gunSite").GetComponent<LineRenderer>().enabled, Get<GunParticles>("gun_shot_enemy").emitting });
+		Assert.Equal(new object[] { false, false }, new object[] { Get<LineRenderer>("gunSite").enabled, Get<GunParticles>("gun_shot_enemy").emitting });
 	}
 
 	[Fact]
