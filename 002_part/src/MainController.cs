@@ -118,6 +118,9 @@ public class MainController : MonoBehaviour {
 	//リロード中かどうか
 	private bool isReloading;
 	
+	//補填待ちの武器
+	private bool[] isRefillWaiting = new bool[6];
+	
 	public bool isGameStart;
 	
 	//チュートリアルの際にOFFにする壁
@@ -482,14 +485,19 @@ public class MainController : MonoBehaviour {
 		ReloadLabel.SetActiveRecursively(true);
 		
 		int weaponID = nowWeaponID;
+		// A weapon whose refill is still on its way takes no second one from the stock; that
+		// refill clears the label and the flag.
+		if(isRefillWaiting[weaponID])yield break;
 		int ammoSupply = setAllAmmo();
 		// When no spare ammo is left this exits with isReloading still true and the label shown,
 		// so firing stays blocked until WeaponChange clears the flag.
 		if(ammoSupply == 0)yield break;
 		
+		isRefillWaiting[weaponID] = true;
 		audio.PlayOneShot(SE[4]);
 		yield return new WaitForSeconds(3);
 		
+		isRefillWaiting[weaponID] = false;
 		// The refill goes to the weapon that it was taken for; after a weapon change the
 		// label and the flag belong to the new weapon.
 		ammoCounts[weaponID] = ammoSupply;

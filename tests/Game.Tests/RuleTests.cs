@@ -88,6 +88,10 @@ public class RuleTests : GameTest
 		// A weapon change during the wait leaves the refill in the magazine it was taken for.
 		Run("pref Item_10 4", "send GameController WeaponChange 1", "wait 0.1", "send GameController WeaponChange 0", "wait 3.1");
 		Assert.Equal(new object[] { "12", 4, 0 }, new object[] { Text("AmmoLabel"), ((int[])Field(Main, "ammoCounts"))[1], Pref("Item_10") });
+		// Back on the old weapon before its refill lands, no second refill is taken from the stock.
+		((int[])Field(Main, "ammoCounts"))[1] = 0;
+		Run("pref Item_10 12", "send GameController WeaponChange 1", "wait 0.1", "send GameController WeaponChange 0", "send GameController WeaponChange 1", "wait 3.1");
+		Assert.Equal(new object[] { "6", 6, false }, new object[] { Text("AmmoLabel"), Pref("Item_10"), Active("ReloadLabel") });
 	}
 
 	[Fact]
