@@ -76,17 +76,15 @@ public class MazeGenerator : MonoBehaviour
 
     public void generateBossFloor(){
 
-        GameObject pref = null;
         isBossBattle = true;
-        pref = wall as GameObject;
         // Overwrites the floor size set by setFloorSize.
         width = 8;
         height = 8;
 
         // The offset is scale × 8 / 4 = 2 × scale. Wall x positions run from -2 to 5 times the
         // wall scale.
-        float wallX = (pref.transform.localScale.x)* width / 4 ;
-        float wallZ = (pref.transform.localScale.z)* height / 4 ;
+        float wallX = (wall.transform.localScale.x)* width / 4 ;
+        float wallZ = (wall.transform.localScale.z)* height / 4 ;
 
         for (int i = 0; i < width; i++)
         {
@@ -94,13 +92,13 @@ public class MazeGenerator : MonoBehaviour
             {
                 if( (i == 0 || i == width - 1 || j == 0 || j == height - 1) ){
                     //Spawn it on the scene
-                    var inst = Instantiate(
-                        wall // type reference
+                    Instantiate(
+                        wall
                     , new Vector3(
-                        (i * pref.transform.localScale.x) - wallX,
+                        (i * wall.transform.localScale.x) - wallX,
                 0,
-                (j * pref.transform.localScale.z) - wallZ),
-                Quaternion.identity) as GameObject;
+                (j * wall.transform.localScale.z) - wallZ),
+                Quaternion.identity);
 
 
                 }
@@ -152,7 +150,6 @@ public class MazeGenerator : MonoBehaviour
 
         Maze = CreateMaze();
 
-        GameObject pref = null;
         wallSize = (wall.transform.localScale.x);
         // Sample maze generation using nested for loop
         for (int x = 0; x <= Maze.GetUpperBound(0); x++)
@@ -161,17 +158,14 @@ public class MazeGenerator : MonoBehaviour
             {
                 if (Maze[x, z] == 1)
                 {
-                    //Select Type of Field
-                    pref = wall as GameObject;
-
                     //Spawn it on the scene
-                    var inst = Instantiate(
-                        wall // type reference
+                    Instantiate(
+                        wall
                     , new Vector3(
-                                (x * pref.transform.localScale.x),
+                                (x * wall.transform.localScale.x),
                 0,
-                (z * pref.transform.localScale.z)),
-                Quaternion.identity) as GameObject;
+                (z * wall.transform.localScale.z)),
+                Quaternion.identity);
 
                 }
 
@@ -193,14 +187,14 @@ public class MazeGenerator : MonoBehaviour
 
     void GenerateGoal()
     {
-        int thesholdPos;
+        int randomPos;
         // Picks from the later half of the dead-end list. The list is filled in x-major order, so
         // that half holds the larger x columns. For example, Count 10 gives indices 5 to 9.
-        thesholdPos = UnityEngine.Random.Range(threePathMazes.Count/2, threePathMazes.Count);
-        int randomX = (int)threePathMazes[thesholdPos].x;
-        int randomZ = (int)threePathMazes[thesholdPos].y;
+        randomPos = UnityEngine.Random.Range(threePathMazes.Count/2, threePathMazes.Count);
+        int randomX = (int)threePathMazes[randomPos].x;
+        int randomZ = (int)threePathMazes[randomPos].y;
 
-        var goalClone = Instantiate(goal,
+        Instantiate(goal,
             new Vector3(
                 randomX * goal.transform.localScale.x,
                 0,
@@ -208,7 +202,7 @@ public class MazeGenerator : MonoBehaviour
             Quaternion.identity);
 
         //remove that threePathMaze 
-        threePathMazes.RemoveAt(thesholdPos);
+        threePathMazes.RemoveAt(randomPos);
         
     }
 
@@ -217,12 +211,12 @@ public class MazeGenerator : MonoBehaviour
         //Get a random position from threePathMaze
         if (threePathMazes.Count == 0)
             return ;
-        int thesholdPos;
-        thesholdPos = UnityEngine.Random.Range(0, threePathMazes.Count);
-        int randomX = (int)threePathMazes[thesholdPos].x;
-        int randomZ = (int)threePathMazes[thesholdPos].y;
+        int randomPos;
+        randomPos = UnityEngine.Random.Range(0, threePathMazes.Count);
+        int randomX = (int)threePathMazes[randomPos].x;
+        int randomZ = (int)threePathMazes[randomPos].y;
 
-        var goalClone = Instantiate(DropItem,
+        Instantiate(DropItem,
             new Vector3(
                 randomX * DropItem.transform.localScale.x,
                 0,
@@ -230,9 +224,7 @@ public class MazeGenerator : MonoBehaviour
             Quaternion.identity);
 
         //remove that threePathMaze 
-        threePathMazes.RemoveAt(thesholdPos);
-        return;
-
+        threePathMazes.RemoveAt(randomPos);
     }
 
     public void GenerateEnemy()
@@ -283,7 +275,7 @@ public class MazeGenerator : MonoBehaviour
             
             //Instantiate (Spawn) the gen Enemys
 
-            var enemyClone = Instantiate(enemy,
+            Instantiate(enemy,
                 new Vector3(
                     temp.x,
                     0,
@@ -329,22 +321,22 @@ public class MazeGenerator : MonoBehaviour
 
             foreach (Vector2 dir in offsets)
             {
-                Vector2 nextVector2 = new Vector2(centerTile.x + dir.x,
+                Vector2 nextTile = new Vector2(centerTile.x + dir.x,
                     centerTile.y + dir.y);
 
                     // Same parity rule as the CurrentTile setter. It keeps both-even pillar tiles
                     // from being carved.
-                    if (nextVector2.x % 2 == 1 || nextVector2.y % 2 == 1)
+                    if (nextTile.x % 2 == 1 || nextTile.y % 2 == 1)
                     {
-                        if (Maze[(int)nextVector2.x, (int)nextVector2.y] == 1)
+                        if (Maze[(int)nextTile.x, (int)nextTile.y] == 1)
                         {
 
                             // A candidate touches exactly one open tile (the one being carved
                             // from). This keeps separate tunnels from joining, so the maze has no
                             // loops.
-                            if (HasThreeWallsIntact(nextVector2))
+                            if (HasThreeWallsIntact(nextTile))
                             {
-                                validNeighbors.Add(nextVector2);
+                                validNeighbors.Add(nextTile);
                             }
                         }
                     }
@@ -354,14 +346,14 @@ public class MazeGenerator : MonoBehaviour
             return validNeighbors;
         }
 
-        private bool HasThreeWallsIntact(Vector2 Vector2ToCheck)
+        private bool HasThreeWallsIntact(Vector2 tileToCheck)
         {
             int intactWallCounter = 0;
 
             foreach (Vector2 dir in offsets)
             {
-                Vector2 neighbourToCheck = new Vector2(Vector2ToCheck.x + dir.x,
-                    Vector2ToCheck.y + dir.y);
+                Vector2 neighbourToCheck = new Vector2(tileToCheck.x + dir.x,
+                    tileToCheck.y + dir.y);
 
                 // Neighbours outside the grid do not count as walls.
                 if (IsInside(neighbourToCheck) && Maze[(int)neighbourToCheck.x, (int)neighbourToCheck.y] == 1)
