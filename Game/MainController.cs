@@ -247,12 +247,12 @@ public class MainController : MonoBehaviour {
 		//武器情報の取得
 		WeaponData WeaponDataScript = GameObject.Find("DataObject").GetComponent(typeof(WeaponData)) as WeaponData;
 		//impact = HIT数,interval=インターバル,ammo=弾数
-		Array[] weponData = WeaponDataScript.getWeaponDataAll();
-		for(int i = 0; i < weponData.Length; i++){
+		Array[] weaponData = WeaponDataScript.getWeaponDataAll();
+		for(int i = 0; i < weaponData.Length; i++){
 			// Ammo arrays hold 6 slots, so weapon data with more than 6 entries would index past
 			// them; each weapon starts this floor with a full magazine.
-			ammoCounts[i] = System.Convert.ToInt32(weponData[i][2]);
-			maxAmmoCounts[i] = System.Convert.ToInt32(weponData[i][2]);
+			ammoCounts[i] = System.Convert.ToInt32(weaponData[i][2]);
+			maxAmmoCounts[i] = System.Convert.ToInt32(weaponData[i][2]);
 			
 			//武器所持フラグチェック
 			int itemFlg = PlayerPrefs.GetInt("Item_"+i);
@@ -263,7 +263,7 @@ public class MainController : MonoBehaviour {
 		setWeaponData();
 		
 		Vector3 camPos = GameObject.Find("MainCameraPosition").transform.position;
-		iTween.MoveTo(mainCamera,iTween.Hash("x",camPos.x-0f,"y",camPos.y,"z",camPos.z, "time", 1.5f,"easetype", iTween.EaseType.easeInOutQuad));
+		iTween.MoveTo(mainCamera,iTween.Hash("x",camPos.x,"y",camPos.y,"z",camPos.z, "time", 1.5f,"easetype", iTween.EaseType.easeInOutQuad));
 		
 		UILabel infoLabel = ReloadLabel.GetComponent(typeof(UILabel)) as UILabel;
 		infoLabel.text = "Floor"+floorCount;
@@ -536,11 +536,11 @@ public class MainController : MonoBehaviour {
 	
 	public virtual void PlayerHPNom(int damage){
 		PlayerHP -= damage;
-		// The bar loses LifeBarWidth/100 per HP point, which matches MaxPlayerHP being 100.
-		float per = LifeBar.pixelInset.width - damage * (LifeBarWidth/100);
+		// The bar loses LifeBarWidth/MaxPlayerHP per HP point.
+		float per = LifeBar.pixelInset.width - damage * (LifeBarWidth/MaxPlayerHP);
 		Rect lifeRect = LifeBar.pixelInset;
 		lifeRect.width =  per;
-		LifeBar.pixelInset = lifeRect;;
+		LifeBar.pixelInset = lifeRect;
 	}
 	
 	public virtual void PlayerDamage(int damage){
@@ -550,7 +550,7 @@ public class MainController : MonoBehaviour {
 		
 		PlayerHP -= damage;
 		
-		float per = LifeBar.pixelInset.width - damage * (LifeBarWidth/100);
+		float per = LifeBar.pixelInset.width - damage * (LifeBarWidth/MaxPlayerHP);
 		Rect lifeRect = LifeBar.pixelInset;
 		lifeRect.width =  per;
 		
@@ -558,9 +558,8 @@ public class MainController : MonoBehaviour {
 		
 		// HP can drop below 0 but the bar width is clamped at 0.
 		if(LifeBar.pixelInset.width < 0){
-			int num = 0;
 			Rect lifeRect2 = LifeBar.pixelInset;
-			lifeRect2.width =  num;
+			lifeRect2.width =  0;
 			LifeBar.pixelInset = lifeRect2;
 		}
 	}
@@ -733,8 +732,8 @@ public class MainController : MonoBehaviour {
 		
 		Camera Camera = (GameObject.Find("NGUICamera").GetComponent(typeof(Camera)) as Camera);
 
-		// 256 is 1<<8, the HUD-only mask; adding layer 10 shows the weapon select window.
-		if(Camera.cullingMask == 256){
+		// 1<<8 is the HUD-only mask; adding layer 10 shows the weapon select window.
+		if(Camera.cullingMask == 1<<8){
 			Camera.cullingMask = (1<<8)+(1<<10);
 			audio.PlayOneShot(SE[0]);
 		}else{
@@ -765,10 +764,8 @@ public class MainController : MonoBehaviour {
 		healCount--;
 		PlayerPrefs.SetInt("Item_13",healCount);
 		
-		float per = LifeBarWidth;
-
 		Rect lifeRect = LifeBar.pixelInset;
-		lifeRect.width=  per;
+		lifeRect.width=  LifeBarWidth;
 		LifeBar.pixelInset = lifeRect;
 		
 		HealLabel.text = healCount.ToString();
@@ -791,10 +788,8 @@ public class MainController : MonoBehaviour {
 		PlayerPrefs.SetInt("Item_14",resCount);
 		ResurrectionCount.text = resCount.ToString();
 		
-		float per = LifeBarWidth;
-
 		Rect lifeRect = LifeBar.pixelInset;
-		lifeRect.width=  per;
+		lifeRect.width=  LifeBarWidth;
 		LifeBar.pixelInset = lifeRect;
 		
 		audio.PlayOneShot(SE[5]);
@@ -829,7 +824,7 @@ public class MainController : MonoBehaviour {
 					Vector3 targetPos = hitColliders[i].transform.FindChild("EnemyTarget").transform.position;
 					// The camera aims at the target's full height while the player body turns only
 					// around the vertical axis.
-					Vector3 rot = targetPos;
+					Vector3 aimPos = targetPos;
 					targetPos.y = 0;
 					Player.transform.LookAt(targetPos);
 					Quaternion localRot = Player.transform.localRotation;
@@ -840,7 +835,7 @@ public class MainController : MonoBehaviour {
 					localRot = Player.transform.localRotation;
 					localRot.z =0;
 					Player.transform.localRotation = localRot;
-					Camera.main.transform.LookAt(rot);
+					Camera.main.transform.LookAt(aimPos);
 					break;
 				}
 			}
