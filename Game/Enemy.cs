@@ -63,13 +63,11 @@ public class Enemy : MonoBehaviour
 
     public void Start()
     {
-        bool flag = true;
-
         // Start caches the player, controller and maze size; positionCost must match the maze
         // dimensions because tracking indexes both with the same cells.
         controller = (CharacterController)GetComponent(typeof(CharacterController));
-        player = (GameObject)GameObject.FindWithTag("Player");
-        GameObject controller_object = (GameObject)GameObject.FindGameObjectWithTag("GameController");
+        player = GameObject.FindWithTag("Player");
+        GameObject controller_object = GameObject.FindGameObjectWithTag("GameController");
         MainController = controller_object.GetComponent<MainController>();
         anim = (Animator)GetComponent(typeof(Animator));
 
@@ -106,7 +104,7 @@ public class Enemy : MonoBehaviour
         zombieIdleState = Animator.StringToHash("Base.ZombieIdle");
 
         // Tutorial zombies die from any single hit.
-        if (MainController.isTutorial == flag)
+        if (MainController.isTutorial)
             HP = 1;
     }
 
@@ -115,7 +113,7 @@ public class Enemy : MonoBehaviour
         // Death is checked before the game-start gate, so a kill is counted and the corpse spawned
         // even while the game is paused.
         if (HP <= 0) {
-            GameObject DeadEnemyObject = Instantiate( DeadObject, transform.position, transform.rotation ) as GameObject;
+            Instantiate( DeadObject, transform.position, transform.rotation );
             MainController.EnemyKill += 1;
             GameObject.Destroy(gameObject);
             return;
@@ -204,7 +202,7 @@ public class Enemy : MonoBehaviour
 
             }
             else
-            {　
+            {
                 if (state.nameHash == runState)
                     anim.SetTrigger("Idle");
                 
@@ -232,9 +230,8 @@ public class Enemy : MonoBehaviour
     //ダメージを受けた
     public void Damage(int damage)
     {
-        bool flag = true;
         this.HP -= damage;
-        if (MainController.isTutorial == flag){
+        if (MainController.isTutorial){
             TutorialController tutorialController = (TutorialController)GameObject.Find("GameController").GetComponent(typeof(TutorialController));
             StartCoroutine(tutorialController.Finish("ShotButton"));
         }
@@ -294,19 +291,19 @@ public class Enemy : MonoBehaviour
 
     //指定された方向に歩く
     //0:正面、1:左折、2:右折
-    public void MoveDirection(object dirWay)
+    public void MoveDirection(int dirWay)
     {
         // A new direction is picked only after a random wait; between picks the zombie keeps
         // turning toward the last one.
         if (Time.time > nextUpdate)
         {
-            if (object.Equals(dirWay, 0))
+            if (dirWay == 0)
                 direction = Vector3.forward;
 
-            if (object.Equals(dirWay, 1))
+            if (dirWay == 1)
                 direction = Vector3.left;
 
-            if (object.Equals(dirWay, 2))
+            if (dirWay == 2)
                 direction = Vector3.right;
 
             direction *= howFast;
@@ -324,7 +321,7 @@ public class Enemy : MonoBehaviour
 
         // A new target cell is chosen only once the zombie is within 0.3 of the previous one, or
         // when no move has been made since the last reset.
-        if (!(moveDistance <= 0.3f) && lastMovePosition != Vector2.zero)
+        if (moveDistance > 0.3f && lastMovePosition != Vector2.zero)
             return;
 
         Vector2 playerMazePosition = new Vector2();
@@ -343,7 +340,7 @@ public class Enemy : MonoBehaviour
         int[] length = new int[4];
 
 
-        int length_max = 999;
+        int length_min = 999;
         for (int j = 0; j < 4; j++)
         {
             int point_x = (int)nextPosition[j][0];
@@ -355,8 +352,8 @@ public class Enemy : MonoBehaviour
             length[j] = ((int)(Mathf.Abs(point_x - playerMazePosition.x) +
                                Mathf.Abs(point_y - playerMazePosition.y)));
 
-            if (length_max > length[j])
-                length_max = length[j];
+            if (length_min > length[j])
+                length_min = length[j];
         }
 
         int count = 0;
@@ -364,9 +361,9 @@ public class Enemy : MonoBehaviour
         for (int j = 0; j < length.Length; j++)
         {
             // Neighbours farther from the player than the nearest one get +1.
-            if (length[j] > length_max)
+            if (length[j] > length_min)
                 costs[j]++;
-            else if (length_max == length[j])
+            else if (length_min == length[j])
             {
                 t = j;
                 count += 1;
@@ -378,8 +375,8 @@ public class Enemy : MonoBehaviour
         {
             // When exactly one neighbour is nearest, the opposite direction (index + 2 wrapping
             // over 4) is penalised further.
-            int movePoint_x = t + 2 <= 3 ? t + 2 : t - 2;
-            costs[movePoint_x] += 1;
+            int opposite_x = t + 2 <= 3 ? t + 2 : t - 2;
+            costs[opposite_x] += 1;
         }
 
         for (int j = 0; j < nextPosition.Length; j++)
@@ -392,22 +389,22 @@ public class Enemy : MonoBehaviour
         }
 
 
-        int max_x = 0;
-        int max_value = 999;
+        int min_x = 0;
+        int min_value = 999;
         // Strict comparison keeps the first of equal lowest costs, so ties favour the earlier
         // direction in the list.
         for (int j = 0; j < costs.Length; j++)
         {
-            if (max_value > costs[j])
+            if (min_value > costs[j])
             {
-                max_x = j;
-                max_value = costs[j];
+                min_x = j;
+                min_value = costs[j];
             }
         }
 
 
-        int mp_x = (int)nextPosition[max_x][0];
-        int mp_y = (int)nextPosition[max_x][1];
+        int mp_x = (int)nextPosition[min_x][0];
+        int mp_y = (int)nextPosition[min_x][1];
 
         moveTrackingPosition = new Vector3(mp_x * wallSize, 0, mp_y * wallSize);
 
@@ -443,8 +440,6 @@ public class Enemy : MonoBehaviour
         for (int x = 0; x < positionCost.GetLength(0); x++)
             for (int y = 0; y < positionCost.GetLength(1); y++)
                 positionCost[x, y]=0;
-
-        return;
     }
 
     /// <summary>
