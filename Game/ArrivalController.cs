@@ -30,24 +30,23 @@ public class ArrivalController : MonoBehaviour {
 		}
 		// スカイボックスもステージごとに
 		string[] Skyboxes = new string[]{ "DSR", "DSB", "DSG", "DSBWP" };
-		GameObject mainCamera = Camera.main.gameObject;
 		// Skyboxes has four entries, so stageID above 4 indexes past the end here.
 		RenderSettings.skybox = (Material)Resources.Load("Skybox/"+Skyboxes[stageID-1]);
 
 		// 左カメラ
-		iTween.MoveTo(Cameras[0], iTween.Hash("x", (float)(-1.5), "time",(float)3f, "easetype", iTween.EaseType.linear ) );
+		iTween.MoveTo(Cameras[0], iTween.Hash("x", -1.5f, "time", 3f, "easetype", iTween.EaseType.linear ) );
 		yield return new WaitForSeconds(3f);
 		// Dropping depth to -1 after the pan lets the next camera take over the view.
 		Cameras[0].camera.depth = -1;
 		
 		// 右カメラ
-		iTween.MoveTo(Cameras[1], iTween.Hash("x", (float)1.5, "time", (float)3f, "easetype", iTween.EaseType.linear) );
+		iTween.MoveTo(Cameras[1], iTween.Hash("x", 1.5f, "time", 3f, "easetype", iTween.EaseType.linear) );
 		yield return new WaitForSeconds(3f);
 		Cameras[1].camera.depth = -1;
 
 		// メインカメラ
 		Vector3 position = MainCameraEndPosition.transform.position;
-		iTween.MoveTo(Cameras[2], position, (float)3f );
+		iTween.MoveTo(Cameras[2], position, 3f );
 		yield return new WaitForSeconds(3f);
 		
 		// Bosses only start their arrival motion once all three camera pans (9 seconds) have

@@ -82,8 +82,7 @@ public class ClearController : MonoBehaviour {
 		((UILabel)GameObject.Find("Time").GetComponent(typeof(UILabel))).text = "Time : "+T;
 		
 		// 報酬計算
-		StageData StageData;
-		StageData = (StageData)GameObject.Find("DataObject").GetComponent(typeof(StageData));
+		StageData StageData = (StageData)GameObject.Find("DataObject").GetComponent(typeof(StageData));
 		UILabel RewardLabel = (UILabel)GameObject.Find("Reward").GetComponent(typeof(UILabel));
 		
 		float successWaitTime = 2.5f;
@@ -91,7 +90,7 @@ public class ClearController : MonoBehaviour {
 		
 		// This saved value is overwritten below, so the clear bonus is always granted.
 		int clear = PlayerPrefs.GetInt("StageClear");
-		int killCount = PlayerPrefs.GetInt("EnemyKill");;
+		int killCount = PlayerPrefs.GetInt("EnemyKill");
 		int borderClearTime = StageData.getClearTime(stageID);
 		int playTime = PlayerPrefs.GetInt("PlayTime");
 		bool timeBounusFlg = false;

@@ -14,7 +14,7 @@ public class DebugController : MonoBehaviour {
 	public void OnGUI(){
 			
 		for(int i=0; i<this.keys.Length; ++i){
-			string keyVal = this.keys[i].ToString();
+			string keyVal = this.keys[i];
 			string disp = keyVal + " : " + PlayerPrefs.GetInt(keyVal);
 			// Rows are 10 pixels apart, so labels overlap if the font is taller.
 			GUI.Label( new Rect(10, 10* i, 1000.0f, 200.0f), disp );

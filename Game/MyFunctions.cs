@@ -38,10 +38,6 @@ public class MyFunctions : MonoBehaviour {
 	}
 
 	public static int getItemCount(int id){
-		int result = 0;
-
-		result = PlayerPrefs.GetInt("Item_"+id);
-		
-		return result;
+		return PlayerPrefs.GetInt("Item_"+id);
 	}
 }

@@ -36,8 +36,8 @@ public class SelectController : MonoBehaviour {
 	}
 
 	public void deletePopUp () {
-		GameObject tergetWindow = GameObject.Find("PopUpWindow");
-		((UIPanel)tergetWindow.GetComponent(typeof(UIPanel))).depth = -5;
+		GameObject targetWindow = GameObject.Find("PopUpWindow");
+		((UIPanel)targetWindow.GetComponent(typeof(UIPanel))).depth = -5;
 	}
 
 	public void Shop () {

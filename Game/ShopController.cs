@@ -166,10 +166,10 @@ public class ShopController : MonoBehaviour {
 	}
 	
 	public void PopUpWindow(string text){
-		GameObject tergetWindow = GameObject.Find("PopUpWindow");
-		GameObject tergetText = GameObject.Find("PopUpText");
-		((UILabel)tergetText.GetComponent(typeof(UILabel))).text = text;
-		((UIPanel)tergetWindow.GetComponent(typeof(UIPanel))).depth = ((UIPanel)tergetWindow.GetComponent(typeof(UIPanel))).depth * -1;
+		GameObject targetWindow = GameObject.Find("PopUpWindow");
+		GameObject targetText = GameObject.Find("PopUpText");
+		((UILabel)targetText.GetComponent(typeof(UILabel))).text = text;
+		((UIPanel)targetWindow.GetComponent(typeof(UIPanel))).depth = ((UIPanel)targetWindow.GetComponent(typeof(UIPanel))).depth * -1;
 	}
 	
 	public void closePopUpWindow(){

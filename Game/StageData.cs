@@ -23,8 +23,6 @@ public class StageData : MonoBehaviour
 	/// </summary>
 	public int[] getStageData(int stage, int floor){
 		
-		int[] rt = null;
-		
 		int stageLv = 0;
 		switch(stage){
 		case 1: 
