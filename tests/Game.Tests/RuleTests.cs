@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on.</summary>
+/// <summary>The rules that the play rests on.</summary>
 public class RuleTests : GameTest
 {
 	[Theory]

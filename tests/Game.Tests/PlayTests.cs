@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, driven as the start's commands drive the game.</summary>
-public class JobTests : GameTest
+/// <summary>Each part of the game played from the start, driven as the start's commands drive it.</summary>
+public class PlayTests : GameTest
 {
 	[Fact]
 	public void Title_ShakesFadesRedThenStartsTheTutorialOrTheSelectScreen()
